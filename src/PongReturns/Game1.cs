@@ -323,6 +323,9 @@ namespace PongReturns
             smokePlume = new ParticleSystem(this, "SmokePlumeSettings");
             smokePlume.DrawOrder = 100;
             Components.Add(smokePlume);
+            // A component added during LoadContent is not initialized by the game, so it is
+            // started here.
+            smokePlume.Initialize();
 
             // Load the wall fade overlays for all screen sizes.
             bottomfade = Content.Load<Texture2D>("images\\bottomfade");
@@ -349,8 +352,8 @@ namespace PongReturns
             //GamerServices
             GamerServices.Update(gameTime);
 
-            // Until the splash ends, only the splash updates. Pressing A on controller 1 ends the
-            // splash and switches to the menu.
+            // Until the splash ends, only the splash updates. Pressing Start on a pad claims it as
+            // controller 1, ends the splash and switches to the menu.
             if (!Splash.isSplashDone)
             {
                 {
@@ -359,6 +362,9 @@ namespace PongReturns
                     if (A)
                     {
                         Splash.isSplashDone = true;
+                        // Controller 2 is set as single-player play sets it, for the screens that
+                        // read it before play.
+                        Controllers.controller2 = new Controller(Controller.getNextPlayerIndex(Controllers.controller1.playerIndex));
                         Menu.drawMenu(gameTime, spriteBatch,graphics.GraphicsDevice, smokePlume);
                     }
                 }
