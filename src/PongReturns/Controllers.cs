@@ -65,9 +65,10 @@ namespace PongReturns
             if (!controllerState.IsConnected)
             {
                 controller1Set = false;
-                // With one player the first pad's own state is reused.
+                // With one player the first pad's own state is reused, and claiming pad 1 does not
+                // set controller 2, which would start a two-player game.
                 controllerState = Game1.players == 2 ? controller2.GamePadState() : controllerState;
-                controllersSet = controllerState.IsConnected ? getNewSecondController(1, controller2.playerIndex) : getNewController(1);
+                controllersSet = controllerState.IsConnected ? getNewSecondController(1, controller2.playerIndex) : (getNewController(1) && Game1.players == 2);
             }
             // Re-read so the player 2 check uses that pad's current state.
             controllerState = Game1.players == 2 ? controller2.GamePadState() : controllerState;
