@@ -95,10 +95,10 @@ public class ParticleSampleGameTests
     {
         switchTo("Explosions");
         Assert.True(host.until(() => GameHost.get<ParticleSystem>(game, "explosion").FreeParticleCount == 100, 150));
-        Color[] allFree = host.on(() => text(66, 84), true);
+        Color[] allFree = host.on(() => text(86, 106), true);
         Assert.Contains(allFree, c => c == Color.White);
         Assert.True(host.until(() => GameHost.get<ParticleSystem>(game, "explosion").FreeParticleCount < 100, 150));
-        Assert.False(host.on(() => text(66, 84), true).SequenceEqual(allFree));
+        Assert.False(host.on(() => text(86, 106), true).SequenceEqual(allFree));
 
         Color[] explosions = host.on(() => text(0, 20), true);
         host.press(PadControl.A);
@@ -111,6 +111,22 @@ public class ParticleSampleGameTests
         Color[] pixels = new Color[400 * (bottom - top)];
         game.GraphicsDevice.GetBackBufferData(new Rectangle(50, 50 + top, 400, bottom - top), pixels, 0, pixels.Length);
         return pixels;
+    }
+
+    [Fact]
+    public void aBurstReleasesNoMoreThanThePoolHasFreeAndKillSmokeFreesThemAll()
+    {
+        host.on(() =>
+        {
+            ParticleSystem smoke = GameHost.get<ParticleSystem>(game, "smoke");
+            for (int i = 0; i < 30; i++)
+                smoke.AddParticles(Vector2.Zero, Vector2.Zero);
+        });
+        Assert.Equal(0, free("smoke"));
+        host.frames(2);
+        Assert.Equal(0, free("smoke"));
+        host.on(() => GameHost.get<ParticleSystem>(game, "smoke").killSmoke());
+        Assert.Equal(200, free("smoke"));
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
@@ -74,13 +73,19 @@ public class Game1Tests
         Assert.True(inMenu());
     }
 
-    /// <summary> Moves the highlight to the option and chooses it with A. </summary>
+    /// <summary> Moves the menu's highlight to the option, one push at a time. </summary>
+    void highlight(int gameType, PadControl push)
+    {
+        for (int i = 0; i < 7 && host.on(() => Menu.gameType) != gameType; i++)
+            host.press(push);
+        Assert.Equal(gameType, host.on(() => Menu.gameType));
+    }
+
+    /// <summary> Chooses the option in the menu with A. </summary>
     void choose(int gameType)
     {
         toMenu();
-        for (int i = 0; i < 7 && host.on(() => Menu.gameType) != gameType; i++)
-            host.press(PadControl.DPadDown);
-        Assert.Equal(gameType, host.on(() => Menu.gameType));
+        highlight(gameType, PadControl.DPadDown);
         host.press(PadControl.A);
         Assert.True(host.on(() => Menu.isMenuDone || Credits.showCredit || Instructions.showHelp));
     }
@@ -137,8 +142,7 @@ public class Game1Tests
     public void theMenuStepsOncePerPushAndWrapsAtBothEnds()
     {
         toMenu();
-        for (int i = 0; i < 7 && host.on(() => Menu.gameType) != classic; i++)
-            host.press(PadControl.DPadDown);
+        highlight(classic, PadControl.DPadDown);
         host.press(PadControl.StickUp);
         Assert.Equal(exit, host.on(() => Menu.gameType));
         host.press(PadControl.DPadDown);
@@ -411,8 +415,7 @@ public class Game1Tests
     public void exitChosenInTheMenuEndsTheProgram()
     {
         toMenu();
-        for (int i = 0; i < 7 && host.on(() => Menu.gameType) != exit; i++)
-            host.press(PadControl.DPadUp);
+        highlight(exit, PadControl.DPadUp);
         host.on(() => VirtualPads.set(PlayerIndex.One, PadControl.A, true));
         Assert.True(host.thread.Join(5000));
     }
