@@ -24,8 +24,11 @@ namespace Microsoft.Xna.Framework.GamerServices
             get { return false; }
         }
 
-        /// <summary> Unpaid; only a test's own call sets it otherwise. </summary>
-        public static bool IsTrialMode { get; internal set; } = true;
+        /// <summary> The game is never bought here. </summary>
+        public static bool IsTrialMode
+        {
+            get { return true; }
+        }
 
         /// <summary> There is no marketplace to show. </summary>
         public static void ShowMarketplace(PlayerIndex player)
@@ -35,7 +38,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class GamerPrivileges
     {
-        public bool AllowPurchaseContent { get; internal set; }
+        public bool AllowPurchaseContent { get; }
     }
 
     public class Gamer
