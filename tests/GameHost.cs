@@ -121,11 +121,14 @@ public class GameHost : DrawableGameComponent
         }
     }
 
-    /// <summary> Checks the condition once a frame until it holds, for at most that many frames. </summary>
-    public bool until(Func<bool> condition, int maxFrames, bool atDraw = false)
+    /// <summary>
+    /// Checks the condition once a frame, as it is drawn, until it holds, for at most that many
+    /// frames. (Game1 updates its components twice in a frame of play.)
+    /// </summary>
+    public bool until(Func<bool> condition, int maxFrames)
     {
         for (int i = 0; i < maxFrames; i++)
-            if (on(condition, atDraw))
+            if (on(condition, true))
                 return true;
         return false;
     }

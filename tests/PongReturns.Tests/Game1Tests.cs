@@ -90,6 +90,12 @@ public class Game1Tests
         Assert.True(host.on(() => Menu.isMenuDone || Credits.showCredit || Instructions.showHelp));
     }
 
+    /// <summary> A height at which the ball passes paddle 1 without touching it. </summary>
+    int pastPaddle1()
+    {
+        return paddle1Top() > 500 ? 64 : 900;
+    }
+
     /// <summary> Puts the ball at x, y with that speed, and waits for the frames to run. </summary>
     void ball(int x, int y, int speedX, int speedY, int frames)
     {
@@ -186,7 +192,7 @@ public class Game1Tests
         host.set(PadControl.StickDown, false);
         Assert.True(paddle1Top() > top);
 
-        ball(200, 64, -8, 8, 1);
+        ball(200, pastPaddle1(), -8, 8, 1);
         Assert.True(host.until(() => GameHost.get<int>(game, "lives1") == 4, 4));
         Assert.True(playing("point"));
         Assert.StartsWith("Lives: 4", field<string>("livesText"));
@@ -199,6 +205,14 @@ public class Game1Tests
         Assert.True(host.on(() => Game1.bspeedy) > 0);
         ball(800, 1026 - 50 - 4, 8, 8, 2);
         Assert.True(host.on(() => Game1.bspeedy) < 0);
+
+        // Past the computer's side it comes back, and the computer loses no life.
+        int lives = field<int>("lives1");
+        ball(1728 - 4, 64, 8, 8, 2);
+        Assert.True(host.on(() => Game1.bspeedx) < 0);
+        Assert.True(playing("noEffinWay"));
+        Assert.Equal(lives, field<int>("lives1"));
+        Assert.True(host.on(() => Menu.isMenuDone));
     }
 
     [Fact]
@@ -236,7 +250,7 @@ public class Game1Tests
     public void losingTheLastLifePlaysTheGameOverSoundAndReturnsToTheMenu()
     {
         host.on(() => GameHost.put(game, "lives1", 1));
-        ball(200, 64, -8, 8, 1);
+        ball(200, pastPaddle1(), -8, 8, 1);
         Assert.True(host.until(() => !Menu.isMenuDone, 4));
         Assert.True(playing("gameOver"));
         Assert.Equal(5, field<int>("lives1"));
@@ -357,6 +371,7 @@ public class Game1Tests
 
         // And back to pad 1.
         host.on(() => VirtualPads.plug(PlayerIndex.One, true));
+        host.frames(3);
         host.on(() => VirtualPads.plug(PlayerIndex.Two, false));
         host.frames(3);
         host.press(PadControl.Start);
@@ -403,7 +418,7 @@ public class Game1Tests
 
         choose(classic);
         host.on(() => GameHost.put(game, "lives1", 1));
-        ball(200, 64, -8, 8, 1);
+        ball(200, pastPaddle1(), -8, 8, 1);
         Assert.True(host.until(() => Game1.showVictory, 4));
         Assert.True(playing("p2Win"));
         Assert.Same(host.on(() => Game1.victoryScreen2), host.on(() => Game1.victoryScreen));
