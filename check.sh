@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 sudo=; [ "$(id -u)" = 0 ] || sudo=sudo
-packages="xvfb libgl1-mesa-dri libglx-mesa0 fonts-dejavu-core ffmpeg"
+packages="xvfb xauth libgl1-mesa-dri libglx-mesa0 fonts-dejavu-core ffmpeg"
 # The NuGet packages ship native libraries for x86_64 alone; elsewhere the system's are used.
 [ "$(uname -m)" = x86_64 ] || packages="$packages libsdl2-2.0-0 libopenal-dev libfreetype-dev libfreeimage-dev"
 if ! dpkg -s $packages >/dev/null 2>&1; then
