@@ -150,16 +150,20 @@ public class GameHost : DrawableGameComponent
     /// <summary> A field of the object (or of the type, when static), whatever its access. </summary>
     public static T get<T>(object owner, string name)
     {
-        Type type = owner as Type ?? owner.GetType();
-        FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance);
+        FieldInfo field = fieldOf(owner, name);
         return (T)field.GetValue(field.IsStatic ? null : owner);
     }
 
     public static void put(object owner, string name, object value)
     {
-        Type type = owner as Type ?? owner.GetType();
-        FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance);
+        FieldInfo field = fieldOf(owner, name);
         field.SetValue(field.IsStatic ? null : owner, value);
+    }
+
+    static FieldInfo fieldOf(object owner, string name)
+    {
+        Type type = owner as Type ?? owner.GetType();
+        return type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance);
     }
 }
 

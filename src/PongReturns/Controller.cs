@@ -20,8 +20,8 @@ namespace PongReturns
         public ButtonState previousY;
         public ButtonState previousLB;
         public ButtonState previousRB;
-        private bool previousUp;
-        private bool previousDown;
+        private ButtonState previousUp;
+        private ButtonState previousDown;
 
         public Controller(PlayerIndex playerIndex)
         {
@@ -54,8 +54,7 @@ namespace PongReturns
         {
             GamePadState state = GamePadState();
             bool up = state.DPad.Up == ButtonState.Pressed || state.ThumbSticks.Left.Y > deadZone;
-            bool pushed = up && !previousUp;
-            previousUp = up;
+            bool pushed = ButtonPressed(ref previousUp, up ? ButtonState.Pressed : ButtonState.Released);
             return Game1.KeyPressed(ref Game1.oldUpState, Keys.Up) || pushed;
         }
 
@@ -66,8 +65,7 @@ namespace PongReturns
         {
             GamePadState state = GamePadState();
             bool down = state.DPad.Down == ButtonState.Pressed || state.ThumbSticks.Left.Y < -deadZone;
-            bool pushed = down && !previousDown;
-            previousDown = down;
+            bool pushed = ButtonPressed(ref previousDown, down ? ButtonState.Pressed : ButtonState.Released);
             return Game1.KeyPressed(ref Game1.oldDownState, Keys.Down) || pushed;
         }
 
