@@ -20,6 +20,9 @@ public class GameHost : DrawableGameComponent
     readonly Queue<Action> drawActions = new Queue<Action>();
     long frame;
     public Thread thread;
+    /// <summary> Updates that came again at a time of the game's clock already updated. </summary>
+    public int repeatedUpdates;
+    TimeSpan lastUpdate;
 
     GameHost(Game game)
         : base(game)
@@ -56,6 +59,9 @@ public class GameHost : DrawableGameComponent
 
     public override void Update(GameTime gameTime)
     {
+        if (gameTime.TotalGameTime == lastUpdate)
+            repeatedUpdates++;
+        lastUpdate = gameTime.TotalGameTime;
         lock (actions)
         {
             while (actions.Count > 0)
@@ -123,7 +129,7 @@ public class GameHost : DrawableGameComponent
 
     /// <summary>
     /// Checks the condition once a frame, as it is drawn, until it holds, for at most that many
-    /// frames. (Game1 updates its components twice in a frame of play.)
+    /// frames.
     /// </summary>
     public bool until(Func<bool> condition, int maxFrames)
     {

@@ -700,7 +700,7 @@ namespace PongReturns
                 if ((gamePad2.DPad.Down == ButtonState.Pressed || Controllers.controller2.pushedStickDown(gameTime.TotalGameTime.Milliseconds, 1) || key.IsKeyDown(Keys.Down) || key.IsKeyDown(Keys.NumPad2))
                     && !wall2Enabled)
                     movePaddle2Down();
-                else if (gamePad2.DPad.Up == ButtonState.Released)
+                else if (gamePad2.DPad.Down == ButtonState.Released)
                     p2down = false;
             }
             if (Menu.isSpecialMode())
@@ -715,7 +715,6 @@ namespace PongReturns
             detectPaddle();
             checkTrialOver(Backgrounds.seconds);
             wallDetection();
-            base.Update(gameTime);
         }
         protected void checkTrialOver(int seconds)
         {
@@ -827,13 +826,13 @@ namespace PongReturns
                         // A warp is only allowed while the ball is more than 400 scaled pixels
                         // short of paddle 2. After the 300-pixel jump it still lands at least 100
                         // scaled pixels in front of it.
-                        if(ballx < paddle2Left - 400 * scalef)
+                        if(ballx < paddle2Left - 400 * scalef && player1PowerupDisplay > 0)
                         {
                             ballx += (int)(300 * scalef);
                             Audio.playPowerWarpSound();
                             usedSpecial(1);
                             if (players == 1)
-                                warp = false;
+                                warp = true;
                         }
                     }
                 }
@@ -915,7 +914,7 @@ namespace PongReturns
                     {
                         // This mirrors player 1's warp: the ball must be more than 400 scaled
                         // pixels past paddle 1's face before it jumps 300 towards it.
-                        if (ballx > paddle1Left + paddleWidth + 400 * scalef)
+                        if (ballx > paddle1Left + paddleWidth + 400 * scalef && player2PowerupDisplay > 0)
                         {
                             ballx -= (int)(300 * scalef);
                             Audio.playPowerWarpSound();

@@ -344,6 +344,10 @@ public class Game1Tests
     public void theBackdropsRotateTheSmokeRisesAndCreditsClearIt()
     {
         choose(classic);
+        // Play updates the smoke, as every component, once a tick of the clock.
+        int repeated = host.on(() => host.repeatedUpdates);
+        host.frames(5);
+        Assert.Equal(repeated, host.on(() => host.repeatedUpdates));
         Texture2D first = host.on(() => Backgrounds.getBackground());
         Assert.True(host.until(() => GameHost.get<ParticleSystem>(game, "smokePlume").FreeParticleCount < 200, 35));
         // The play clock is moved on to just before its next tenth second, when the backdrop turns.
