@@ -92,9 +92,7 @@ namespace PongReturns
        { PlayerIndex.One, PlayerIndex.Two, PlayerIndex.Three, PlayerIndex.Four };
             for (int x = 0; x < playerIndices.Length; x++)
             {
-                GamePadState state = GamePad.GetState(playerIndices[x]);
-                GamePadButtons buttons = state.Buttons;
-                if (buttons.Start == ButtonState.Pressed)
+                if (GamePad.GetState(playerIndices[x]).Buttons.Start == ButtonState.Pressed)
                 {
                     success = true;
                     Controller another = new Controller(playerIndices[x]);

@@ -356,17 +356,14 @@ namespace PongReturns
             // controller 1, ends the splash and switches to the menu.
             if (!Splash.isSplashDone)
             {
+                splash_.Update(gameTime);
+                if (Controllers.getNewController(1))
                 {
-                    splash_.Update(gameTime);
-                    bool A = Controllers.getNewController(1);
-                    if (A)
-                    {
-                        Splash.isSplashDone = true;
-                        // Controller 2 is set as single-player play sets it, for the screens that
-                        // read it before play.
-                        Controllers.controller2 = new Controller(Controller.getNextPlayerIndex(Controllers.controller1.playerIndex));
-                        Menu.drawMenu(gameTime, spriteBatch,graphics.GraphicsDevice, smokePlume);
-                    }
+                    Splash.isSplashDone = true;
+                    // Controller 2 is set as single-player play sets it, for the screens that
+                    // read it before play.
+                    Controllers.controller2 = new Controller(Controller.getNextPlayerIndex(Controllers.controller1.playerIndex));
+                    Menu.drawMenu(gameTime, spriteBatch,graphics.GraphicsDevice, smokePlume);
                 }
             }
             else if (Menu.isMenuDone)
@@ -648,10 +645,9 @@ namespace PongReturns
             else
                 RotationAngle += (float)gameTime.ElapsedGameTime.TotalSeconds + 0.1f;
 
-            float circle = MathHelper.TwoPi;
             // The remainder keeps the angle within one turn either way, so it does not grow
             // without bound.
-            RotationAngle %= circle;
+            RotationAngle %= MathHelper.TwoPi;
             //Manage paddle 2 movement.
             if (players == 1)//If single player computer uses paddle2.
             {
@@ -1097,8 +1093,8 @@ namespace PongReturns
                     {
                         pSpeed++;
                         // Speed up
-                        bspeedx += (((bspeedx > 0) ? 1 : -1));
-                        bspeedy += (((bspeedy > 0) ? 1 : -1));
+                        bspeedx += bspeedx > 0 ? 1 : -1;
+                        bspeedy += bspeedy > 0 ? 1 : -1;
                     }
                     if (Menu.isSpecialMode())
                     {
@@ -1153,8 +1149,8 @@ namespace PongReturns
                     {
                         pSpeed++;
                         // Speed up
-                        bspeedx += (((bspeedx > 0) ? 1 : -1));
-                        bspeedy += (((bspeedy > 0) ? 1 : -1));
+                        bspeedx += bspeedx > 0 ? 1 : -1;
+                        bspeedy += bspeedy > 0 ? 1 : -1;
                     }
                     if (Menu.isSpecialMode())
                     {
@@ -1241,12 +1237,9 @@ namespace PongReturns
         /// </summary>
         protected void checkGameOver()
         {
-            bool gameOver = false;
             // The game ends when either player has no lives left. In single player lives2 never
             // drops, so only lives1 can end it.
             if (lives1 < 1 || lives2 < 1)
-                gameOver = true;
-            if (gameOver)
             {
                 // When lives1 is 0 the player 2 screen is chosen. In two players, lives2 reaching
                 // 0 selects player 1's.
@@ -1294,7 +1287,7 @@ namespace PongReturns
             {
                 // A point against paddle 2 puts the ball back a quarter of rightWall from the
                 // right and sends it back. At 1920 wide ballx becomes 1296.
-                ballx = rightWall - (int)(Math.Round(rightWall*.25));
+                ballx = rightWall - (int)Math.Round(rightWall*.25);
                 bspeedx *= -1;
                 // In single player the computer never loses a life, and a special sound plays
                 // instead.
@@ -1314,7 +1307,7 @@ namespace PongReturns
                 Audio.playPoint();
                 // After player 1 loses a point, the ball restarts at a quarter of rightWall, 432
                 // at 1920 wide, and travels back towards paddle 2.
-                ballx = (int)(Math.Round(rightWall*.25));
+                ballx = (int)Math.Round(rightWall*.25);
                 bspeedx *= -1;
                 removeLife(1);
                 setLivesText();
