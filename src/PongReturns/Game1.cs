@@ -137,14 +137,14 @@ namespace PongReturns
         private int lives1 = 5;
         /// <summary> The lives left for player 2. </summary>
         private int lives2 = 5;
-        /// <summary> The amount of points for player 1. </summary>
-        private int player1Powerup = 0;
-        /// <summary> The amount of points for player 2. </summary>
-        private int player2Powerup = 0;
+        /// <summary> The balls player 1 has returned; one player sees it as the score. </summary>
+        private int player1Hits = 0;
+        /// <summary> The balls player 2 has returned. </summary>
+        private int player2Hits = 0;
         /// <summary> The number of specials left for player 1. </summary>
-        private int player1PowerupDisplay = 3;
+        private int player1Specials = 3;
         /// <summary> The number of specials left for player 2. </summary>
-        private int player2PowerupDisplay = 3;
+        private int player2Specials = 3;
         /// <summary> The relative current screen scale factor(s) applied to all images. </summary>
         public static float scalef;
         private bool pauseKeyDown = false;
@@ -244,10 +244,10 @@ namespace PongReturns
             Backgrounds.initialize();
             Menu.initialize();
             paused = false;
-            player1Powerup = 0;
-            player2Powerup = 0;
-            player1PowerupDisplay = 3;
-            player2PowerupDisplay = 3;
+            player1Hits = 0;
+            player2Hits = 0;
+            player1Specials = 3;
+            player2Specials = 3;
             setLivesText();
             paddle1Enabled = true;
             paddle2Enabled = true;
@@ -741,7 +741,7 @@ namespace PongReturns
             if (paddle1Enabled && paddle2Enabled)
             {
 //> Modern Player 1 powerups.
-                if (player1PowerupDisplay > 0)//If player has enough powerups available.
+                if (player1Specials > 0)//If player has enough powerups available.
                 {
                     /// \<para> Player 1 ball colour change. </para>
                     if (gamePad1.Triggers.Left > 0.30f)
@@ -822,7 +822,7 @@ namespace PongReturns
                         // A warp is only allowed while the ball is more than 400 scaled pixels
                         // short of paddle 2. After the 300-pixel jump it still lands at least 100
                         // scaled pixels in front of it.
-                        if(ballx < paddle2Left - 400 * scalef && player1PowerupDisplay > 0)
+                        if(ballx < paddle2Left - 400 * scalef && player1Specials > 0)
                         {
                             ballx += (int)(300 * scalef);
                             Audio.playPowerWarpSound();
@@ -833,7 +833,7 @@ namespace PongReturns
                     }
                 }
                 //Player 2 powerups available?
-                if ((players == 2 && player2PowerupDisplay > 0) || warp)
+                if ((players == 2 && player2Specials > 0) || warp)
                 {
                     /// \<para> Player 2 ball colour change. </para>
                     if (gamePad2.Triggers.Left > 0.30f)
@@ -910,7 +910,7 @@ namespace PongReturns
                     {
                         // This mirrors player 1's warp: the ball must be more than 400 scaled
                         // pixels past paddle 1's face before it jumps 300 towards it.
-                        if (ballx > paddle1Left + paddleWidth + 400 * scalef && player2PowerupDisplay > 0)
+                        if (ballx > paddle1Left + paddleWidth + 400 * scalef && player2Specials > 0)
                         {
                             ballx -= (int)(300 * scalef);
                             Audio.playPowerWarpSound();
@@ -928,9 +928,9 @@ namespace PongReturns
         protected void usedSpecial(int player)
         {
             if (player == 1)
-                player1PowerupDisplay--;
+                player1Specials--;
             else
-                player2PowerupDisplay--;
+                player2Specials--;
             setSpecialsText();
         }
 
@@ -1085,11 +1085,11 @@ namespace PongReturns
                     bspeedx *= -1;
                     checkSpin(1);
                     Audio.playBallHitSound();
-                    player1Powerup++;
+                    player1Hits++;
                     setLivesText();
                     // Every fifth hit speeds up the paddles and the ball by one in each axis, away
                     // from zero. A ball at 8, -8 becomes 9, -9.
-                    if (player1Powerup % 5 == 0)
+                    if (player1Hits % 5 == 0)
                     {
                         pSpeed++;
                         // Speed up
@@ -1099,9 +1099,9 @@ namespace PongReturns
                     if (Menu.isSpecialMode())
                     {
                         // In special mode every fifth hit also earns one special charge.
-                        if (player1Powerup % 5 == 0)
+                        if (player1Hits % 5 == 0)
                         {
-                            player1PowerupDisplay++;
+                            player1Specials++;
                         }
                         setSpecialsText();
                     }
@@ -1144,8 +1144,8 @@ namespace PongReturns
 
                     if (playSound)
                         Audio.playBallHitSound();
-                    player2Powerup++;
-                    if (player2Powerup % 5 == 0)
+                    player2Hits++;
+                    if (player2Hits % 5 == 0)
                     {
                         pSpeed++;
                         // Speed up
@@ -1154,9 +1154,9 @@ namespace PongReturns
                     }
                     if (Menu.isSpecialMode())
                     {
-                        if (player2Powerup % 5 == 0)
+                        if (player2Hits % 5 == 0)
                         {
-                            player2PowerupDisplay++;
+                            player2Specials++;
                         }
                         setSpecialsText();
                     }
@@ -1208,7 +1208,7 @@ namespace PongReturns
             if (players == 1)
             {
                 // One player sees the score. The right-hand slot invites a second pad to join.
-                livesText += "   Score: " + player1Powerup;
+                livesText += "   Score: " + player1Hits;
                 livesText2 = "Press A to join";
                 if (debugging)
                 {
@@ -1224,10 +1224,10 @@ namespace PongReturns
 
         protected void setSpecialsText()
         {
-            specialsText = "Specials: " + player1PowerupDisplay;
+            specialsText = "Specials: " + player1Specials;
             // Player 2 has no specials text in single player.
             if (players == 2)
-                specialsText2 = "Specials: " + player2PowerupDisplay;
+                specialsText2 = "Specials: " + player2Specials;
             else
                 specialsText2 = "";
         }

@@ -228,11 +228,11 @@ public class Game1Tests
     [Fact]
     public void aHitReturnsTheBallWithSpinAndEveryFifthHitSpeedsItUp()
     {
-        host.on(() => GameHost.put(game, "player1Powerup", 3));
+        host.on(() => GameHost.put(game, "player1Hits", 3));
         ball(268, paddle1Top() + 50, -8, 8, 3);
         Assert.Equal(8, host.on(() => Game1.bspeedx));
         Assert.True(playing("ballHit"));
-        Assert.Equal(4, field<int>("player1Powerup"));
+        Assert.Equal(4, field<int>("player1Hits"));
 
         // Moving down as it hits turns the spin.
         host.on(() => GameHost.put(game, "spinning", false));
@@ -327,7 +327,7 @@ public class Game1Tests
         Assert.True(host.until(() => GameHost.get<int>(game, "lives1") == 4, 15));
 
         // A fifth hit earns a special, and the wall returns any ball.
-        host.on(() => GameHost.put(game, "player1Powerup", 4));
+        host.on(() => GameHost.put(game, "player1Hits", 4));
         host.on(() => Colors.matchPaddleToBallColor(ref Game1.paddle, ref Colors.currentPaddle1Color));
         ball(268, paddle1Top() + 50, -8, 8, 3);
         Assert.Equal("Specials: 1", field<string>("specialsText"));
