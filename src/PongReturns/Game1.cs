@@ -73,7 +73,7 @@ namespace PongReturns
         private static Rectangle paddle2Rect;
         /// <summary> The pause rectangle. </summary>
         private static Rectangle pauseRect;
-        /// <summary> The game amers support component. </summary>
+        /// <summary> The gamer services component. </summary>
         public GamerServicesComponent GamerServices;
         private bool isTrialOver = false;
         /// <summary> If the seconds played in trial mode exceed this value, the trial ends. </summary>
@@ -127,7 +127,7 @@ namespace PongReturns
         public static KeyboardState oldDownState;
         public static KeyboardState oldUpState;
         private ParticleSystem smokePlume;
-        private Splash splash_ = new Splash();
+        private Splash splash = new Splash();
         private bool spinning = false;
         /// <summary> The game is paused boolean. </summary>
         public static bool paused = false;
@@ -356,7 +356,7 @@ namespace PongReturns
             // controller 1, ends the splash and switches to the menu.
             if (!Splash.isSplashDone)
             {
-                splash_.Update(gameTime);
+                splash.Update(gameTime);
                 if (Controllers.getNewController(1))
                 {
                     Splash.isSplashDone = true;
@@ -458,7 +458,7 @@ namespace PongReturns
         {
             // Splash Screen.
             if (!Splash.isSplashDone)//Manage whether in splash screen or not.
-                    splash_.drawSplash(gameTime);
+                    splash.drawSplash(gameTime);
             else if (isTrialOver)
             {
                 showTrialOverScreen(gameTime);
@@ -663,7 +663,7 @@ namespace PongReturns
 
             if (paddle1Enabled == true)
             {
-                /// If up key is pressed and wall is enabled then cancel moving the paddle.
+                // If up key is pressed and wall is enabled then cancel moving the paddle.
                 if ((gamePad1.DPad.Up == ButtonState.Pressed || Controllers.controller1.pushedStickUp(gameTime.TotalGameTime.Milliseconds, 1) || key.IsKeyDown(Keys.W))
                     && !wall1Enabled)
                     movePaddleUp();
@@ -687,7 +687,7 @@ namespace PongReturns
             // Paddle 2 takes input only in two-player mode and when the ball is not level with it.
             if (players > 1 && paddle2Enabled == true)
             {
-                /// If up key is pressed and wall is enabled then cancel moving the paddle.
+                // If up key is pressed and wall is enabled then cancel moving the paddle.
                 if ((gamePad2.DPad.Up == ButtonState.Pressed || Controllers.controller2.pushedStickUp(gameTime.TotalGameTime.Milliseconds, 1) || key.IsKeyDown(Keys.Up) || key.IsKeyDown(Keys.NumPad8))
                     && !wall2Enabled)
                     movePaddle2Up();
@@ -727,7 +727,7 @@ namespace PongReturns
         }
 
         /// <summary>
-        /// Specials the moves.
+        /// Carries out the specials the players ask for.
         /// </summary>
         /// <param name="gamePad1">The game pad1.</param>
         /// <param name="gamePad2">The game pad2.</param>
@@ -740,10 +740,10 @@ namespace PongReturns
             //Checks if any player can use a powerup.
             if (paddle1Enabled && paddle2Enabled)
             {
-//> Modern Player 1 powerups.
+                // Modern player 1 powerups.
                 if (player1Specials > 0)//If player has enough powerups available.
                 {
-                    /// \<para> Player 1 ball colour change. </para>
+                    // Player 1 ball colour change.
                     if (gamePad1.Triggers.Left > 0.30f)
                     {
                         bool usedPowerup = false;
@@ -775,7 +775,7 @@ namespace PongReturns
                             usedSpecial(1);
                         }
                     }
-                    /// <para> Player 1 paddle 2 colour change. </para>
+                    // Player 1 paddle 2 colour change.
                     if (gamePad1.Triggers.Right > 0.30f)
                     {
                         bool usedPowerup = false;
@@ -805,7 +805,7 @@ namespace PongReturns
                             usedSpecial(1);
                         }
                     }
-                    /// <para> Player 1 wall. </para>
+                    // Player 1 wall.
                     if (Controllers.controller1.ButtonPressed(ref Controllers.controller1.previousLB, gamePadButtons1.LeftShoulder))
                     {
                         // The wall stretches paddle 1 from the top wall to the bottom wall. It
@@ -816,7 +816,7 @@ namespace PongReturns
                         Audio.playPowerWallSound();
                         usedSpecial(1);
                     }
-                    /// <para> Player 1 ball warp. </para>
+                    // Player 1 ball warp.
                     if (Controllers.controller1.ButtonPressed(ref Controllers.controller1.previousRB, gamePadButtons1.RightShoulder))
                     {
                         // A warp is only allowed while the ball is more than 400 scaled pixels
@@ -835,7 +835,7 @@ namespace PongReturns
                 //Player 2 powerups available?
                 if ((players == 2 && player2Specials > 0) || warp)
                 {
-                    /// \<para> Player 2 ball colour change. </para>
+                    // Player 2 ball colour change.
                     if (gamePad2.Triggers.Left > 0.30f)
                     {
                         bool usedPowerup = false;
@@ -865,7 +865,7 @@ namespace PongReturns
                             usedSpecial(2);
                         }
                     }
-                    /// <para> Player 2 paddle 1 colour change. </para>
+                    // Player 2 paddle 1 colour change.
                     if (gamePad2.Triggers.Right > 0.30f)
                     {
                         bool usedPowerup = false;
@@ -895,7 +895,7 @@ namespace PongReturns
                             usedSpecial(2);
                         }
                     }
-                    /// <para> Player 2 wall. </para>
+                    // Player 2 wall.
                     if (warp || Controllers.controller2.ButtonPressed(ref Controllers.controller2.previousLB, gamePadButtons2.LeftShoulder))
                     {
                         warp = false;
@@ -905,7 +905,7 @@ namespace PongReturns
                         Audio.playPowerWallSound();
                         usedSpecial(2);
                     }
-                    /// <para> Player 2 ball warp. </para>
+                    // Player 2 ball warp.
                     if (Controllers.controller2.ButtonPressed(ref Controllers.controller2.previousRB, gamePadButtons2.RightShoulder))
                     {
                         // This mirrors player 1's warp: the ball must be more than 400 scaled
